@@ -1,0 +1,120 @@
+using UnityEngine;
+
+// 输入: 锁屏, 屏幕边界, 点击和按钮
+public class InputManager : MonoBehaviour {
+  private static InputManager own;
+
+  public static float lockScreen_time = 0;  // 锁屏剩余时间/秒
+  public static float xBound, yBound;       // 屏幕半宽, 半高
+  private static int layerMask;             // 点击可到达的层
+
+  public static InputManager instance
+  {
+    get { return own; }
+  }
+
+	void Awake ()
+  {
+    own = this;
+    yBound = Camera.main.orthographicSize;
+    xBound = yBound * Camera.main.aspect;
+	}
+
+  // 锁屏
+  public static void lockScreen(float time)
+  {
+    lockScreen_time = time;
+  }
+
+  public static float getLockTime_second()
+  {
+    return lockScreen_time;
+  }
+
+  public static void setLayerMask(string layer)
+  {
+    layerMask = 1 << LayerMask.NameToLayer(layer);
+  }
+
+	void Update ()
+  {
+    lockScreen_time = Mathf.Max(0, lockScreen_time - Time.deltaTime);
+
+    if(lockScreen_time > 0 || !Input.GetMouseButtonDown(0))
+    {
+      return;
+    }
+
+    // 点到物体, 否则射击
+    Vector2 pt = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+    var hit = Physics2D.OverlapPoint(pt, layerMask);
+    if(hit)
+    {
+      buttonDown(hit.gameObject);
+    }
+    else if(Game.state == Game.States.playing)
+    {
+      Game.instance.shoot();
+    }
+	}
+
+  // 按钮和点到的物体
+  public void buttonDown(GameObject obj)
+  {
+    if(lockScreen_time > 0)
+    {
+      return;
+    }
+
+    var game = Game.instance;
+    switch(obj.name)
+    {
+    case "start":
+      obj.transform.parent.gameObject.SetActive(false);
+      game.loadLevel(0);
+      break;
+
+    case "restart":
+      obj.transform.parent.gameObject.SetActive(false);
+      game.delectLevel();
+      game.loadLevel(0);
+      break;
+
+    case "next":
+      obj.transform.parent.gameObject.SetActive(false);
+      if(game.levelNo == 9)
+      {
+        game.toEnd_l9();
+      }
+      else
+      {
+        game.delectLevel();
+        game.loadLevel(1);
+      }
+      break;
+
+    // 看视频得提示
+    case "tips":
+      game.showVideoAd(1);
+      break;
+
+    case "tipBc":
+      Destroy(obj);
+      break;
+
+    case "p1_2":
+      if(game.levelNo == 4)
+      {
+        Player.instance.isOk_l4();
+      }
+      break;
+
+    case "man0":
+      if(game.levelNo == 8)
+      {
+        game.hideMan_l8();
+      }
+      break;
+    }
+  }
+}
