@@ -48,11 +48,6 @@ namespace UnityEngine
     {
       get { return gameObject.transform; }
     }
-
-    public Collider2D collider
-    {
-      get { return gameObject.GetComponent<Collider2D>(); }
-    }
   }
 
   public class Material : Object
@@ -120,7 +115,7 @@ namespace UnityEngine
     }
   }
 
-  public enum TextureFormat { RGB24, RGBA32 }
+  public enum TextureFormat { RGB24 }
 
   public class Sprite : Object
   {
@@ -161,7 +156,6 @@ namespace UnityEngine
   public class Camera : Behaviour
   {
     public Color backgroundColor = Color.black;
-    public bool orthographic = true;
     public float orthographicSize = 5;
     public float aspect = (float)Screen.width / Screen.height;
 
