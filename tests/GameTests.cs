@@ -78,25 +78,20 @@ public class GameTests
   }
 
   [Fact]
-  public void aLockedScreenIgnoresPressesAndTapsUntilItRunsOut()
+  public void aLockedScreenStopsShotsButNotPresses()
   {
     scene(9);
     asset("level9");
     asset("sperm").AddComponent<Rigidbody2D>();
     start();
-    InputManager.lockScreen(1);
+    InputManager.lockScreen(1000);
     Engine.tap(new Vector2(1, 2));
     Assert.Equal("20", bullets);
 
     game.playerDie();
-    InputManager.lockScreen(1);
-    press("restart");
-    Assert.Equal(Game.States.end, Game.state);
-
-    Engine.step(1.1f);
-    Assert.Equal(0, InputManager.getLockTime_second());
     press("restart");
     Assert.Equal(Game.States.playing, Game.state);
+    Assert.True(InputManager.getLockTime_second() > 900);
   }
 
   [Fact]

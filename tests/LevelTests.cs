@@ -33,6 +33,39 @@ public class LevelTests
   }
 
   [Fact]
+  public void level0IntroGoesOnWhenTheFlyingHeroIsTappedOncePerPlane()
+  {
+    scene(0);
+    var level = asset("level0", "m0", "m1", "earth", "bc", "pig", "drop", "plane");
+    for(int i = 0; i <= 8; i++) dialog(level, "lau" + i, "ab");
+    asset("mans", "a", "b");
+    asset("cloud0");
+    asset("bullet");
+    asset("prop0/p0");
+    asset("prop0/p1");
+    asset("prop0/p2");
+    start();
+    for(int i = 0; i < 6000 && find("bullet(Clone)") == null; i++) Engine.step(frame);
+    Assert.NotNull(find("bullet(Clone)"));
+    Assert.True(InputManager.getLockTime_second() > 0);
+
+    Engine.tap(hero);
+    Assert.True(find("lau7").activeSelf);
+    Engine.step(10);
+    Engine.tap(hero);
+    Engine.step(8.1f);
+    Assert.Equal(0, InputManager.getLockTime_second());
+    Assert.Equal("1", bullets);
+    float y = find("p_3").transform.position.y;
+    Engine.step(11);    // 第二次点击的时间也过了
+    Assert.True(find("p_3").transform.position.y < y);
+    var props = new System.Collections.Generic.List<string>();
+    foreach(Transform t in game.level_obj.transform) if(t.name.StartsWith("p_")) props.Add(t.name);
+    Assert.Equal(new[] { "p_0", "p_1", "p_2", "p_3" }, props);
+    Assert.Empty(Engine.errors);
+  }
+
+  [Fact]
   public void level1CirclesShieldTheHeroAndP4MetShieldedWins()
   {
     scene(1, "lau0_1");

@@ -40,19 +40,19 @@ public class InputManager : MonoBehaviour {
   {
     lockScreen_time = Mathf.Max(0, lockScreen_time - Time.deltaTime);
 
-    if(lockScreen_time > 0 || !Input.GetMouseButtonDown(0))
+    if(!Input.GetMouseButtonDown(0))
     {
       return;
     }
 
-    // 点到物体, 否则射击
+    // 点到物体 (锁屏时也可), 否则射击
     Vector2 pt = Camera.main.ScreenToWorldPoint(Input.mousePosition);
     var hit = Physics2D.OverlapPoint(pt, layerMask);
     if(hit)
     {
       buttonDown(hit.gameObject);
     }
-    else if(Game.state == Game.States.playing)
+    else if(lockScreen_time == 0 && Game.state == Game.States.playing)
     {
       Game.instance.shoot();
     }
@@ -61,11 +61,6 @@ public class InputManager : MonoBehaviour {
   // 按钮和点到的物体
   public void buttonDown(GameObject obj)
   {
-    if(lockScreen_time > 0)
-    {
-      return;
-    }
-
     var game = Game.instance;
     switch(obj.name)
     {
@@ -113,6 +108,13 @@ public class InputManager : MonoBehaviour {
       if(game.levelNo == 8)
       {
         game.hideMan_l8();
+      }
+      // 第 0 关: 点飞行的人物 (每架飞机一次), 飞机离开, 道具落下
+      Transform m2 = obj.transform.FindChild("m2");
+      if(game.levelNo == 0 && m2 != null && m2.gameObject.activeSelf && m2.GetChild(0).GetComponent<BoxCollider>().enabled)
+      {
+        m2.GetChild(0).GetComponent<BoxCollider>().enabled = false;
+        game.start_l0();
       }
       break;
     }
