@@ -93,6 +93,19 @@ public class LevelTests
   }
 
   [Fact]
+  public void level1FogWavesReuseTheirSpikes()
+  {
+    scene(1, "lau0_1", "lau2_1");
+    var lv = asset("level1", "p0/c", "p1/c", "p2/c", "p3", "p4", "p5/ding", "bc", "lau2", "lau3");
+    dialog(lv, "lau1", "a");
+    asset("prop1/tortoise", "b0", "b1", "b2", "b3", "b4", "b5");
+    start();
+    Engine.step(45);
+    Assert.Equal(21, find("p5").transform.childCount);
+    Assert.Empty(Engine.errors);
+  }
+
+  [Fact]
   public void level2ABulletKillsAndTheShootingStops()
   {
     scene(2, "lau0_2");
@@ -158,6 +171,13 @@ public class LevelTests
     level3(false);
     start();
     Assert.Equal("40", bullets);
+    hit(obstacle());    // 死后不再射, 重来也不叠加
+    Engine.step(3.1f);
+    Assert.Equal(0, find("p1").transform.childCount);
+    press("restart");
+    Engine.step(3.1f);
+    Assert.Equal(1, find("p1").transform.childCount);
+
     hit(find("p0"));
     Assert.Equal(Game.States.end, Game.state);
 
