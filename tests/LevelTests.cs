@@ -101,7 +101,7 @@ public class LevelTests
     asset("prop1/tortoise", "b0", "b1", "b2", "b3", "b4", "b5");
     start();
     Engine.step(45);
-    Assert.Equal(21, find("p5").transform.childCount);
+    Assert.Equal(21, find("p5").transform.childCount);    // 三波雾: 模板和只建一次的 20 个钉子
     Assert.Empty(Engine.errors);
   }
 
