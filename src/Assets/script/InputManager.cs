@@ -71,7 +71,7 @@ public class InputManager : MonoBehaviour {
 
     case "restart":
       obj.transform.parent.gameObject.SetActive(false);
-      game.delectLevel();
+      game.deleteLevel();
       game.loadLevel(0);
       break;
 
@@ -83,7 +83,7 @@ public class InputManager : MonoBehaviour {
       }
       else
       {
-        game.delectLevel();
+        game.deleteLevel();
         game.loadLevel(1);
       }
       break;
